@@ -69,7 +69,7 @@ namespace MitaNex.SpaceShooter {
             }
 
             XmlSerializer serializer = new XmlSerializer(typeof(HighScoreData[]));
-            FileStream stream = new FileStream(FileName, FileMode.OpenOrCreate);
+            FileStream stream = new FileStream(FileName, FileMode.Create);
             serializer.Serialize(stream, Scores.ToArray());
             stream.Close();
         }

@@ -202,8 +202,8 @@ namespace MitaNex.SpaceShooter {
                 base.Update(gameTime);
             }
 
-            // Checked every frame, not just on the frame a life is lost.
-            if(Player.Lives == 0) {
+            // The game ends, and saves, once: on the first frame with no lives left.
+            if(Player.Lives == 0 && State != GameState.GameOver) {
                 EndGame();
             }
 
@@ -223,6 +223,10 @@ namespace MitaNex.SpaceShooter {
                         Exit();
                         return;
                     } else {
+                        // Holding Esc keeps the state that the pause came in from.
+                        if(State != GameState.Paused) {
+                            _lastState = State;
+                        }
                         _state = GameState.Paused;
                         _isPauseKeyDown = true;
                     }
@@ -238,7 +242,7 @@ namespace MitaNex.SpaceShooter {
                 if(State == GameState.Paused) {
                     if(kbState.IsKeyDown(Keys.Space)) {
                         _isPauseKeyDown = false;
-                        _state = GameState.Playing;
+                        _state = _lastState;
                     }
                     else {
                         return;

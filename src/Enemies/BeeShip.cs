@@ -1,10 +1,15 @@
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
-namespace MitaNex.SpaceShooter
+namespace MitaNex.SpaceShooter.Enemies
 {
     public class BeeShip : EnemyShip
     {
+        public BeeShip(Game game)
+            : base(game)
+        {
+        }
 
         public override void LoadContent(ContentManager contentManager)
         {
