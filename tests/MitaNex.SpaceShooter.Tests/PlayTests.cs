@@ -225,7 +225,7 @@ namespace MitaNex.SpaceShooter.Tests
             WaveData first = new WaveData();
             first.Name = "Alpha";
             first.SoundCue = "AlphaCue";
-            GameDriver.AddGroup(first, "ButterflyShip", new Vector3(0, 0, -1000), false, 4);
+            GameDriver.AddGroup(first, "MotherShip", new Vector3(0, 0, -1000), false, 4);
             WaveData challenge = new WaveData();
             challenge.Name = "Bravo";
             challenge.IsChallengeStage = true;
@@ -240,12 +240,14 @@ namespace MitaNex.SpaceShooter.Tests
             {
                 if (game.State == GameState.BetweenWaves && (played.Count == 0 || !played[played.Count - 1].StartsWith(game.Wave.Name)))
                     played.Add(game.Wave.Name + " " + game.Level);
-                if (played.Count == 3)
+                if (played.Count == 3 && game.Wave.Ships[0].IsAlive)
                     return null;
                 return game.State == GameState.Playing ? GameDriver.Hunt(game, game.Wave.Ships[0], frame) : frame == 2 ? "Space" : "";
             });
 
             Assert.Equal(new List<string> { "Alpha 1", "Bravo 1", "Alpha 2" }, played);
+            // The mother ship shot down in the first round flies again undamaged.
+            Assert.False(((MotherShip)game.Wave.Ships[0]).IsHit);
             Assert.Equal(2, screen.Split("cue: AlphaCue").Length - 1);
             LevelDisplay levelDisplay = GameDriver.Field<LevelDisplay>(game, "_levelDisplay");
             Assert.Equal(2, GameDriver.Field<List<ModelObject>>(levelDisplay, "_levelShields").Count);
