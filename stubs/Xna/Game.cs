@@ -10,6 +10,8 @@ using Microsoft.Xna.Framework.Input;
 
 namespace Microsoft.Xna.Framework
 {
+    public enum PlayerIndex { One, Two, Three, Four }
+
     public class Game : IDisposable
     {
         private static readonly TimeSpan FrameTime = TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60);

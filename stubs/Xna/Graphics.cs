@@ -1,6 +1,5 @@
 // Stand-in for XNA Framework 3.1: the graphics device and what is drawn with it. Text drawn by a
 // SpriteBatch is kept as the frame's screen; models, points and effects are accepted and not shown.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -5,8 +5,6 @@ using Num = System.Numerics;
 
 namespace Microsoft.Xna.Framework
 {
-    public enum PlayerIndex { One, Two, Three, Four }
-
     public enum ContainmentType { Disjoint, Contains, Intersects }
 
     public static class MathHelper
