@@ -200,16 +200,13 @@ namespace Microsoft.Xna.Framework
 
     public class GameTime
     {
-        private readonly TimeSpan _totalGameTime;
         private readonly TimeSpan _elapsedGameTime;
 
         public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime)
         {
-            _totalGameTime = totalGameTime;
             _elapsedGameTime = elapsedGameTime;
         }
 
-        public TimeSpan TotalGameTime { get { return _totalGameTime; } }
         public TimeSpan ElapsedGameTime { get { return _elapsedGameTime; } }
     }
 
