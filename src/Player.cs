@@ -213,11 +213,12 @@ namespace MitaNex.SpaceShooter
 			_playerShip1.Position = new Vector3(_playerShip1.Position.X, _playerShip1.Position.Y, _playerShip1.Position.Z - (float)_elapsedStateTime);
 			_playerShip1.Stop();
 
-			// Once captured, play resumes with ship 1 back at the origin.
+			// Once captured, play resumes with ship 1 back at the origin, unless the capture took
+			// the last ship: Capture then ends the game, which stops the player.
 			if (_elapsedStateTime > CAPTURE_TIME)
 			{
-				_capturingShip.Capture();
 				State = PlayerState.Playing;
+				_capturingShip.Capture();
 				_playerShip1.Position = new Vector3(0,0,0);
 				_captureCue.Stop(AudioStopOptions.Immediate);
 			}

@@ -336,6 +336,41 @@ namespace MitaNex.SpaceShooter.Tests
         }
 
         [Fact]
+        public void GameOver_TheBeamTakesTheLastShip_ThePlayerStaysStopped_EnterRestarts()
+        {
+            SpaceShooterGame game = GameDriver.NewGame();
+            WaveData data = new WaveData();
+            GameDriver.AddGroup(data, "MotherShip", new Vector3(0, 0, -1000), true, 10);
+            WaveDataCollection waves = new WaveDataCollection();
+            waves.Add(data);
+            game.LoadWaves(waves);
+            int over = 0;
+            List<string> afterOver = new List<string>();
+
+            string screen = GameDriver.Run(game, frame =>
+            {
+                if (game.State == GameState.Playing && game.Player.Lives == 3)
+                    game.Player.Lives = 1;
+                if (over == 0 && game.State == GameState.GameOver)
+                    over = frame;
+                if (over == 0)
+                    return frame == 2 ? "Space" : "";
+                if (frame <= over + 120)
+                {
+                    afterOver.Add(game.Player.State + " " + game.Score + " " + game.Player.Lives);
+                    return frame % 2 == 0 ? "Space" : "";
+                }
+                return frame == over + 121 ? "Enter" : null;
+            });
+
+            Assert.Contains(": Game Over. Press Enter to start over.", screen);
+            Assert.Equal(new[] { 0 }, Array.ConvertAll(HighScoreData.OpenScores(), entry => entry.Score));
+            Assert.Equal(new[] { "None 0 1" }, afterOver.Distinct());
+            Assert.Equal(GameState.BetweenWaves, game.State);
+            Assert.Equal(3, game.Player.Lives);
+        }
+
+        [Fact]
         public void HighScores_TheBestShowsFromTheStart()
         {
             SpaceShooterGame game = GameDriver.NewGame();
