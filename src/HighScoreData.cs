@@ -41,9 +41,9 @@ namespace MitaNex.SpaceShooter {
                 return scores;
             }
             XmlSerializer deserializer = new XmlSerializer(typeof(HighScoreData[]));
-            FileStream stream = new FileStream(FileName, FileMode.Open);
-            scores = deserializer.Deserialize(stream) as HighScoreData[];
-            stream.Close();
+            using(FileStream stream = new FileStream(FileName, FileMode.Open)) {
+                scores = deserializer.Deserialize(stream) as HighScoreData[];
+            }
 
             return scores;
         }

@@ -31,6 +31,7 @@ namespace MitaNex.SpaceShooter {
         private double _startupDelay = 7;
         private double _elapsedDelay;
         private bool _isPauseKeyDown;
+        private bool _isFullScreenKeyDown;
         private GameState _lastState;
 
         private Player _player;
@@ -233,9 +234,11 @@ namespace MitaNex.SpaceShooter {
                 }
                 else {
                     _isPauseKeyDown = false;
-                    if(kbState.IsKeyDown(Keys.F11)) {
+                    // Only the press edge toggles, so holding F11 switches once.
+                    if(kbState.IsKeyDown(Keys.F11) && _isFullScreenKeyDown == false) {
                         _graphics.ToggleFullScreen();
                     }
+                    _isFullScreenKeyDown = kbState.IsKeyDown(Keys.F11);
                 }
 
                 // If we are paused, check for the spacebar, and don't do any other updating

@@ -400,16 +400,16 @@ namespace MitaNex.SpaceShooter.Tests
         }
 
         [Fact]
-        public void FullScreen_F11Toggles()
+        public void FullScreen_F11Toggles_OnceAPressEvenWhenHeld()
         {
             SpaceShooterGame game = GameDriver.NewGame();
             List<bool> fullScreen = new List<bool>();
 
             GameDriver.Run(game, frame =>
             {
-                if (frame == 3 || frame == 5)
+                if (frame == 4 || frame == 6)
                     fullScreen.Add(GameDriver.Field<GraphicsDeviceManager>(game, "_graphics").IsFullScreen);
-                return frame == 2 || frame == 4 ? "F11" : frame < 6 ? "" : null;
+                return frame == 2 || frame == 3 || frame == 5 ? "F11" : frame < 7 ? "" : null;
             });
 
             Assert.Equal(new List<bool> { true, false }, fullScreen);
