@@ -67,7 +67,7 @@ namespace MitaNex.SpaceShooter.WaveMetaData
 			// Groups are indexed below by the order they are added, so reordering these blocks
 			// changes which settings each group gets.
 			data.Groups.Add(new ShipGroup());
-			for (int group = 0; group < 4; group++)
+			for (int shipIndex = 0; shipIndex < 4; shipIndex++)
 			{
 				ShipData shipData = new ShipData();
 				shipData.ShipType = beeName;
@@ -75,7 +75,7 @@ namespace MitaNex.SpaceShooter.WaveMetaData
 			}
 
 			data.Groups.Add(new ShipGroup());
-			for (int group = 0; group < 4; group++)
+			for (int shipIndex = 0; shipIndex < 4; shipIndex++)
 			{
 				ShipData shipData = new ShipData();
 				shipData.ShipType = butterflyName;
@@ -83,7 +83,7 @@ namespace MitaNex.SpaceShooter.WaveMetaData
 			}
 
 			data.Groups.Add(new ShipGroup());
-			for (int group = 0; group < 4; group++)
+			for (int shipIndex = 0; shipIndex < 4; shipIndex++)
 			{
 				ShipData shipData = new ShipData();
 				shipData.ShipType = motherName;
@@ -91,7 +91,7 @@ namespace MitaNex.SpaceShooter.WaveMetaData
 			}
 
 			data.Groups.Add(new ShipGroup());
-			for (int group = 0; group < 4; group++)
+			for (int shipIndex = 0; shipIndex < 4; shipIndex++)
 			{
 				ShipData shipData = new ShipData();
 				shipData.ShipType = butterflyName;
@@ -99,7 +99,7 @@ namespace MitaNex.SpaceShooter.WaveMetaData
 			}
 
 			data.Groups.Add(new ShipGroup());
-			for (int group = 0; group < 8; group++)
+			for (int shipIndex = 0; shipIndex < 8; shipIndex++)
 			{
 				ShipData shipData = new ShipData();
 				shipData.ShipType = butterflyName;
@@ -107,7 +107,7 @@ namespace MitaNex.SpaceShooter.WaveMetaData
 			}
 
 			data.Groups.Add(new ShipGroup());
-			for (int group = 0; group < 8; group++)
+			for (int shipIndex = 0; shipIndex < 8; shipIndex++)
 			{
 				ShipData shipData = new ShipData();
 				shipData.ShipType = beeName;
@@ -115,7 +115,7 @@ namespace MitaNex.SpaceShooter.WaveMetaData
 			}
 
 			data.Groups.Add(new ShipGroup());
-			for (int group = 0; group < 8; group++)
+			for (int shipIndex = 0; shipIndex < 8; shipIndex++)
 			{
 				ShipData shipData = new ShipData();
 				shipData.ShipType = beeName;
