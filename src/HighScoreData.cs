@@ -49,28 +49,28 @@ namespace MitaNex.SpaceShooter {
         }
 
         public static void Save(string name, int score) {
-            List<HighScoreData> Scores = new List<HighScoreData>();
-            Scores.AddRange(OpenScores());
+            List<HighScoreData> scores = new List<HighScoreData>();
+            scores.AddRange(OpenScores());
 
             HighScoreData data = new HighScoreData();
             data.Name = name;
             data.Score = score;
-            Scores.Add(data);
+            scores.Add(data);
 
             // Descending order, so index 0 is the best; GetHighScore relies on this order in the
             // file.
-            Scores.Sort(delegate(HighScoreData data1, HighScoreData data2) {
+            scores.Sort(delegate(HighScoreData data1, HighScoreData data2) {
                 return data2.Score.CompareTo(data1.Score);
             });
 
             // Keeps only the ten best entries.
-            while(Scores.Count > 10) {
-                Scores.RemoveAt(10);
+            while(scores.Count > 10) {
+                scores.RemoveAt(10);
             }
 
             XmlSerializer serializer = new XmlSerializer(typeof(HighScoreData[]));
             FileStream stream = new FileStream(FileName, FileMode.Create);
-            serializer.Serialize(stream, Scores.ToArray());
+            serializer.Serialize(stream, scores.ToArray());
             stream.Close();
         }
 
