@@ -157,8 +157,6 @@ namespace MitaNex.SpaceShooter {
                 WaveData data = WaveData.CreateDefault();
                 _wave = new Wave(this, data);
                 _waves.Add(_wave);
-                WaveDataCollection collection = new WaveDataCollection();
-                collection.Add(data);
             }
             _wave.Camera = _camera;
             this.Components.Add(_wave);

@@ -69,10 +69,6 @@ namespace MitaNex.SpaceShooter
                 // is about 8.3 units.
                 _stars[i].Position.Z += (float)gameTime.ElapsedGameTime.TotalSeconds * 500;
 
-                BoundingFrustum boundingFrustum = SpaceShooterGame.Camera.BoundingFrustum;
-                Vector3 intersectionPoint = boundingFrustum.Far.Normal;
-                intersectionPoint.Normalize();
-                intersectionPoint = intersectionPoint * boundingFrustum.Far.D;
                 // A star that has left the frustum is respawned at the top edge of the screen
                 // (screen Y of 0) at a random X and far depth.
                 if (SpaceShooterGame.Camera.BoundingFrustum.Contains(_stars[i].Position) != ContainmentType.Contains)

@@ -159,8 +159,6 @@ namespace Microsoft.Xna.Framework
             };
         }
 
-        public Plane Far { get { return _planes[5]; } }
-
         public ContainmentType Contains(Vector3 point)
         {
             foreach (Plane plane in _planes)
