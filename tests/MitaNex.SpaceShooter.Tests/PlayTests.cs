@@ -11,7 +11,7 @@ using Xunit;
 namespace MitaNex.SpaceShooter.Tests
 {
     /// <summary>
-    /// The jobs, played through the game on scripted keys. Space on the second frame leaves the
+    /// The game played through on scripted keys. Space on the second frame leaves the
     /// instructions; each script notes the first frame that it sees play in.
     /// </summary>
     public class PlayTests

@@ -11,7 +11,7 @@ using Xunit;
 namespace MitaNex.SpaceShooter.Tests
 {
     /// <summary>
-    /// The rules that the jobs rest on: the score file, wave data copies, the flight patterns and
+    /// The rules that play rests on: the score file, wave data copies, the flight patterns and
     /// the burning out and streaming of points.
     /// </summary>
     public class RuleTests
