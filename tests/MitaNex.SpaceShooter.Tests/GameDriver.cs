@@ -89,6 +89,16 @@ namespace MitaNex.SpaceShooter.Tests
         }
 
         /// <summary>
+        /// Loads these waves, in order, through the game's LoadWaves.
+        /// </summary>
+        public static void LoadWaves(SpaceShooterGame game, params WaveData[] data)
+        {
+            WaveDataCollection waves = new WaveDataCollection();
+            waves.AddRange(data);
+            game.LoadWaves(waves);
+        }
+
+        /// <summary>
         /// A group that flies straight to its slots from the far edge and hovers there for at least
         /// the given number of times two seconds, armed where asked.
         /// </summary>

@@ -104,9 +104,7 @@ namespace MitaNex.SpaceShooter.Tests
             WaveData data = new WaveData();
             GameDriver.AddGroup(data, "BeeShip", new Vector3(-100, 0, -1000), false, 5);
             GameDriver.AddGroup(data, "BeeShip", new Vector3(100, 0, -1000), false, 5);
-            WaveDataCollection waves = new WaveDataCollection();
-            waves.Add(data);
-            game.LoadWaves(waves);
+            GameDriver.LoadWaves(game, data);
             int playing = 0, hit = 0, missilesAfterHeldSpace = 0, livesAfterHit = 0, particlesAfterHit = 0, particlesLater = -1;
             List<ExplosionParticle> particles = null;
 
@@ -162,9 +160,7 @@ namespace MitaNex.SpaceShooter.Tests
             // The first ship's slot is the player's own place; the second fires from above it.
             GameDriver.AddGroup(data, "BeeShip", Vector3.Zero, false, 1);
             GameDriver.AddGroup(data, "ButterflyShip", new Vector3(0, 0, -1000), true, 20);
-            WaveDataCollection waves = new WaveDataCollection();
-            waves.Add(data);
-            game.LoadWaves(waves);
+            GameDriver.LoadWaves(game, data);
             List<string> seen = new List<string>();
 
             string screen = GameDriver.Run(game, frame =>
@@ -192,9 +188,7 @@ namespace MitaNex.SpaceShooter.Tests
             SpaceShooterGame game = GameDriver.NewGame();
             WaveData data = new WaveData();
             GameDriver.AddGroup(data, "MotherShip", new Vector3(0, 0, -1000), true, 10);
-            WaveDataCollection waves = new WaveDataCollection();
-            waves.Add(data);
-            game.LoadWaves(waves);
+            GameDriver.LoadWaves(game, data);
             bool beingCaptured = false, hitAndAlive = false;
 
             string screen = GameDriver.Run(game, frame =>
@@ -230,10 +224,7 @@ namespace MitaNex.SpaceShooter.Tests
             challenge.Name = "Bravo";
             challenge.IsChallengeStage = true;
             GameDriver.AddGroup(challenge, "BeeShip", new Vector3(0, 0, -1000), false, 4);
-            WaveDataCollection waves = new WaveDataCollection();
-            waves.Add(first);
-            waves.Add(challenge);
-            game.LoadWaves(waves);
+            GameDriver.LoadWaves(game, first, challenge);
             List<string> played = new List<string>();
 
             string screen = GameDriver.Run(game, frame =>
@@ -305,9 +296,7 @@ namespace MitaNex.SpaceShooter.Tests
             WaveData data = new WaveData();
             GameDriver.AddGroup(data, "BeeShip", new Vector3(200, 0, -1000), false, 8);
             GameDriver.AddGroup(data, "BeeShip", new Vector3(0, 0, -1000), true, 30);
-            WaveDataCollection waves = new WaveDataCollection();
-            waves.Add(data);
-            game.LoadWaves(waves);
+            GameDriver.LoadWaves(game, data);
             int over = 0, score = 0;
 
             string screen = GameDriver.Run(game, frame =>
@@ -341,9 +330,7 @@ namespace MitaNex.SpaceShooter.Tests
             SpaceShooterGame game = GameDriver.NewGame();
             WaveData data = new WaveData();
             GameDriver.AddGroup(data, "MotherShip", new Vector3(0, 0, -1000), true, 10);
-            WaveDataCollection waves = new WaveDataCollection();
-            waves.Add(data);
-            game.LoadWaves(waves);
+            GameDriver.LoadWaves(game, data);
             int over = 0;
             List<string> afterOver = new List<string>();
 
